@@ -59,6 +59,7 @@ public class AdsManager : MonoBehaviour,AdsPlacement
 	[Space (20)]
 	public GameObject CanvasObj;
 	private string countryCode;
+	public string getCountryCodeAPI = "http://ip-api.com/json/";
 
 	public DialogBox DialogBox;
 
@@ -220,6 +221,8 @@ public class AdsManager : MonoBehaviour,AdsPlacement
 
 		InitializeFirebase ();
 
+		StartCoroutine (CheckConsent ());
+
 		MediationTestSuite.OnMediationTestSuiteDismissed += HandleMediationTestSuiteDismissed;
 	}
 
@@ -279,8 +282,6 @@ public class AdsManager : MonoBehaviour,AdsPlacement
 	/// </summary>
 	IEnumerator CheckConsent ()
 	{
-		string getCountryCodeAPI = "http://ip-api.com/json/";
-
 		WWW www = new WWW (getCountryCodeAPI);
 
 		yield return www;

@@ -131,7 +131,11 @@ public class EnemyAI : MonoBehaviour
         // The integer Range excludes the maximum, so AnimType is 0, 1 or 2.
         randAnimType = UnityEngine.Random.Range(0, 3);
         Anim.SetFloat("AnimType", randAnimType);
+        CurrentWaypoints = new Vector3[Waypoints.Length];
+        for (var i = 0; i < Waypoints.Length; i++)
+            CurrentWaypoints[i] = Waypoints[i].position;
         Agent.destination = CurrentWaypoints[currentIndex];
+        Detector.GetComponent<HitPoint>().doDetect(DetectorRange, canDetectPlayer, canAlertOther);
 
         AudioManager = GetComponent<AudioSource>();
         // Invoke looks the method up by its name string, so renaming AlertNow would stop the

@@ -326,7 +326,7 @@ public class GameController : MonoBehaviour
 
         // Only a finished health video refills health to 100 and closes the popup, which also
         // resumes time.
-        if (_rewardType == RewardType.Health && _result == RewardVideoResults.VIDEO_FINISHED)
+        if (_rewardType == RewardType.Health && _result == RewardVideoResults.Completed)
         {
             FindObjectOfType<playercontroller>().hitpoints = 100;
             HideHealthPopup();

@@ -12,8 +12,11 @@ public class SpawnEnemiesController : MonoBehaviour
 
 
     public int enemiesKilled = 0;
+    [SerializeField]
     int totalEnemies;
+    [SerializeField]
     int maxEnemiesInScene;
+    [SerializeField]
     float spawnTime;
 
     int Rand;
@@ -71,7 +74,8 @@ public class SpawnEnemiesController : MonoBehaviour
     {
         if (enemiesKilled >= totalEnemies)
         {
-            UIController.Instance.CompleteGame();
+            CancelInvoke("SpawnEnemies");
+            StartCoroutine(UIController.Instance.CompleteGame());
             return;
         }
 

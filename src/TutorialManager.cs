@@ -61,7 +61,7 @@ public class TutorialManager : MonoBehaviour
         // Autofire stays off during step 2. ActiveStep4 turns it back on.
         FindObjectOfType<raycastfire>().autoFire = false;
         yield return new WaitForSeconds(6f);
-        step2Objs[0].GetComponent<TweenScale>().enabled = false;
+        step2Objs[0].GetComponent<Tween_Scale>().enabled = false;
         foreach (GameObject objs in step2Objs)
         {
             objs.SetActive(false);
@@ -104,7 +104,7 @@ public class TutorialManager : MonoBehaviour
         // pressed makes this run once. Step 5 opens 3 seconds after the first press.
         if (!pressed)
         {
-            step4Objs[1].GetComponent<TweenScale>().enabled = false;
+            step4Objs[1].GetComponent<Tween_Scale>().enabled = false;
             step4Objs[1].gameObject.transform.localScale = new Vector3(1, 1, 1);
             step4Objs[1].GetComponent<Button>().enabled = false;
             Invoke("ActiveStep5",3);
@@ -157,7 +157,7 @@ public class TutorialManager : MonoBehaviour
         }
        
         StartCoroutine(FindObjectOfType<weaponselector>().selectWeapon(id));
-        step6Objs[1].GetComponent<TweenScale>().enabled = false;
+        step6Objs[1].GetComponent<Tween_Scale>().enabled = false;
         // Only the first switch schedules step 7, 5 seconds later.
         if (!switched)
         Invoke("ActiveStep7",5);
@@ -178,7 +178,7 @@ public class TutorialManager : MonoBehaviour
 
     public void ZoomBtnClick()
     {
-        step7Objs[1].GetComponent<TweenScale>().enabled = false;
+        step7Objs[1].GetComponent<Tween_Scale>().enabled = false;
         // Only the first zoom press schedules EndTutorial, 3 seconds later.
         if(!zoomed)
         Invoke("EndTutorial", 3);

@@ -481,7 +481,7 @@ public class UIController : MonoBehaviour
     {
         // Only a finished DoubleReward video pays. It adds cash a second time on top of what
         // CompleteGame already saved, so the total is cash*2.
-        if (_rewardType == RewardType.DoubleReward && _result == RewardVideoResults.Finished)
+        if (_rewardType == RewardType.DoubleReward && _result == RewardVideoResults.Completed)
         {
             int reward = PlayerPrefs.GetInt("Dollars", 0);
             int ExtraReward = cash;

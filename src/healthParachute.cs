@@ -22,7 +22,7 @@ public class healthParachute : MonoBehaviour {
     {
         if(col.gameObject.tag == "Ground")
         {
-            parachute.GetComponent<TweenScale>().enabled = true;
+            parachute.GetComponent<Tween_Scale>().enabled = true;
             particles.SetActive(true);
         }
     }

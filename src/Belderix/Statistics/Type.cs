@@ -1,0 +1,8 @@
+namespace Belderix.Statistics
+{
+    public enum Type
+    {
+        HeadShots,
+        EnemyKills
+    }
+}
