@@ -85,27 +85,27 @@ public class SpawnPickupsController : MonoBehaviour
     void SetPickups()
     {
         // Runs once per unlocked crate. Each pass loads the lowest-numbered unlocked crate that is
-        // not loaded yet. Crate N always goes into openCrates[N], so openCrates needs 4 slots.
+        // not loaded yet into openCrates[i], so the split below reads the unlocked crates in order.
         for(int i = 0; i < TotalcratesUnlocked; i++)
         {
             if(crate0Unlocked && !crate0isLoaded)
             {
-                openCrates[0].crate = crate0PickupItems;
+                openCrates[i].crate = crate0PickupItems;
                 crate0isLoaded = true;
             }
             else if(crate1Unlocked && !crate1isLoaded)
             {
-                openCrates[1].crate = crate1PickupItems;
+                openCrates[i].crate = crate1PickupItems;
                 crate1isLoaded = true;
             }
             else if(crate2Unlocked && !crate2isLoaded)
             {
-                openCrates[2].crate = crate2PickupItems;
+                openCrates[i].crate = crate2PickupItems;
                 crate2isLoaded = true;
             }
             else if(crate3Unlocked && !crate3isLoaded)
             {
-                openCrates[3].crate = crate3PickupItems;
+                openCrates[i].crate = crate3PickupItems;
                 crate3isLoaded = true;
             }
         }

@@ -1,5 +1,6 @@
-// Stand-in for the OpenIAB (OnePF) in-app billing plugin: a store that answers at once. Purchases
-// go unpaid unless a test sets StorePays, and prices are the ones a test puts in StorePrices.
+// Stand-in for the OpenIAB (OnePF) in-app billing plugin: a store that answers purchases at once and
+// inventory queries on the next frame, as the plugin's message does. Purchases go unpaid unless a
+// test sets StorePays, and prices are the ones a test puts in StorePrices.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -173,14 +174,18 @@ namespace OnePF
                     anyHeld = true;
                 }
             }
-            if (anyHeld)
+            string error = "The store holds none of: " + string.Join(", ", skus);
+            EngineLoop.Later(() =>
             {
-                OpenIABEventManager.RaiseQueryInventorySucceeded(inventory);
-            }
-            else
-            {
-                OpenIABEventManager.RaiseQueryInventoryFailed("The store holds none of: " + string.Join(", ", skus));
-            }
+                if (anyHeld)
+                {
+                    OpenIABEventManager.RaiseQueryInventorySucceeded(inventory);
+                }
+                else
+                {
+                    OpenIABEventManager.RaiseQueryInventoryFailed(error);
+                }
+            });
         }
     }
 }

@@ -547,9 +547,9 @@ namespace UnityEngine
                     DestroyNow(child.gameObject);
                 foreach (Component c in go.components.ToArray())
                     DestroyNow(c);
+                objects.Remove(go);
                 go.destroyed = go.transform.destroyed = true;
                 go.transform.Attach(null);
-                objects.Remove(go);
                 return;
             }
             if (obj is Behaviour b)

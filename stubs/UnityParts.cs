@@ -186,12 +186,16 @@ namespace UnityEngine
         public void Apply() { }
     }
 
-    /// <summary>Fetches in the background: http(s) with HttpClient, file:// from disk.</summary>
+    /// <summary>Fetches in the background, on a thread of its own so that a frame loop holding the thread pool
+    /// cannot hold it up: http(s) with HttpClient, file:// from disk.</summary>
     public class WWW
     {
         readonly Task<byte[]> fetch;
 
-        public WWW(string url) { fetch = Task.Run(() => Fetch(url)); }
+        public WWW(string url)
+        {
+            fetch = Task.Factory.StartNew(() => Fetch(url), System.Threading.CancellationToken.None, TaskCreationOptions.LongRunning, TaskScheduler.Default).Unwrap();
+        }
 
         static async Task<byte[]> Fetch(string url)
         {
