@@ -1,5 +1,5 @@
-// Stand-in for Firebase Analytics for Unity: settings are kept, and each logged event is written
-// with Debug.Log and kept in order in LoggedEvents.
+// Stand-in for Firebase Analytics for Unity: each logged event is written with Debug.Log and kept
+// in order in LoggedEvents; the settings change nothing here.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,35 +12,25 @@ namespace Firebase.Analytics
         public const string EventLogin = "login";
 
         /// <summary>
-        /// Every event logged while collection is enabled, in order: "name", or
+        /// Every event logged, in order: "name", or
         /// "name parameterName=value" for an event with a parameter.
         /// </summary>
         public static List<string> LoggedEvents = new List<string>();
 
-        public static Dictionary<string, string> UserProperties = new Dictionary<string, string>();
-
-        public static bool CollectionEnabled { get; private set; } = true;
-        public static TimeSpan MinimumSessionDuration { get; private set; }
-        public static TimeSpan SessionTimeoutDuration { get; private set; }
-
         public static void SetAnalyticsCollectionEnabled(bool enabled)
         {
-            CollectionEnabled = enabled;
         }
 
         public static void SetUserProperty(string name, string property)
         {
-            UserProperties[name] = property;
         }
 
         public static void SetMinimumSessionDuration(TimeSpan timeSpan)
         {
-            MinimumSessionDuration = timeSpan;
         }
 
         public static void SetSessionTimeoutDuration(TimeSpan timeSpan)
         {
-            SessionTimeoutDuration = timeSpan;
         }
 
         public static void LogEvent(string name)
@@ -55,10 +45,6 @@ namespace Firebase.Analytics
 
         private static void Record(string analyticsEvent)
         {
-            if (!CollectionEnabled)
-            {
-                return;
-            }
             LoggedEvents.Add(analyticsEvent);
             Debug.Log("Analytics event: " + analyticsEvent);
         }

@@ -1,43 +1,29 @@
 // Stand-in for the Google Mobile Ads Unity plugin and its Mediation Test Suite: ads load at once
 // from any non-null request, and what the player would see is written with Debug.Log.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
     public static class MobileAds
     {
-        public static string AppId { get; private set; }
-
         public static void Initialize(string appId)
         {
-            AppId = appId;
         }
     }
 
     public class AdRequest
     {
-        public List<string> TestDevices { get; private set; }
-
-        private AdRequest(List<string> testDevices)
-        {
-            TestDevices = testDevices;
-        }
-
         public class Builder
         {
-            private readonly List<string> testDevices = new List<string>();
-
             public Builder AddTestDevice(string deviceId)
             {
-                testDevices.Add(deviceId);
                 return this;
             }
 
             public AdRequest Build()
             {
-                return new AdRequest(new List<string>(testDevices));
+                return new AdRequest();
             }
         }
     }

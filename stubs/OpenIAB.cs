@@ -119,11 +119,6 @@ namespace OnePF
     public static class OpenIAB
     {
         /// <summary>
-        /// Error code sent with an unpaid purchase (the player cancelled).
-        /// </summary>
-        public const int PurchaseNotPaidCode = 1;
-
-        /// <summary>
         /// When true the store takes the payment and purchases succeed. False by default.
         /// </summary>
         public static bool StorePays;
@@ -157,7 +152,7 @@ namespace OnePF
             }
             else
             {
-                OpenIABEventManager.RaisePurchaseFailed(PurchaseNotPaidCode, "Purchase of " + sku + " was not paid");
+                OpenIABEventManager.RaisePurchaseFailed(1, "Purchase of " + sku + " was not paid");
             }
         }
 
