@@ -29,6 +29,8 @@ public class LevelScene
     {
         prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
+        // Prefabs are assets: loading another scene leaves them.
+        UnityEngine.Object.DontDestroyOnLoad(prefabs);
     }
 
     /// <summary>A scene root, inactive until Activate.</summary>

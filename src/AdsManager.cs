@@ -31,8 +31,8 @@ public class AdsManager : MonoBehaviour,AdsPlacement
 
 
 	/// <summary>
-	/// Raised with true and the store SKU when a purchase succeeds. Purchase failures only log and
-	/// never raise it.
+	/// Raised with true and the store SKU when a purchase succeeds, and with false and the SKU
+	/// last asked of PurchaseProduct when it fails.
 	/// </summary>
 	public delegate void OnInappItemPurchase (bool _result, string _productID);
 
@@ -688,13 +688,14 @@ public class AdsManager : MonoBehaviour,AdsPlacement
 
 	/// <summary>
 	/// The query is asynchronous, so the price comes from an inventory cached by an earlier query.
-	/// The first call, or any call before billing is supported, returns the "-- --" placeholder.
+	/// A call whose SKU that inventory doesn't hold, or any call before billing is supported,
+	/// returns the "-- --" placeholder.
 	/// </summary>
 	public string GetLocalizedPrice (string sku)
 	{
 		if (_isInitialized) {
 			OpenIAB.queryInventory (new string[] { sku });
-			if (_inventory != null) {
+			if (_inventory != null && _inventory.GetSkuDetails (sku) != null) {
 				return _inventory.GetSkuDetails (sku).Price;
 			} else {
 
@@ -739,6 +740,9 @@ public class AdsManager : MonoBehaviour,AdsPlacement
 	{
 		Debug.Log ("purchaseSucceededEvent: " + purchase);
 
+		if (purchase.Sku == Globals.removeAds) {
+			PlayerPrefs.SetString ("RemoveAds", "true");
+		}
 		if (OnItemPurchased != null) {
 			OnItemPurchased.Invoke (true, purchase.Sku);
 		}
@@ -748,6 +752,9 @@ public class AdsManager : MonoBehaviour,AdsPlacement
 	{
 		Debug.Log ("purchaseFailedEvent: " + errorMessage);
 
+		if (OnItemPurchased != null) {
+			OnItemPurchased.Invoke (false, currentPurchasingSku);
+		}
 	}
 
 	void consumePurchaseSucceededEvent (Purchase purchase)

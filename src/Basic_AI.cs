@@ -396,14 +396,25 @@ public class Basic_AI : MonoBehaviour
 
     void EnemyDeath(bool isHeadshot)
     {
-        // Dummies count toward the tutorial instead of stats. Non-dummy kills need a LevelHandler
-        // in the scene.
+        // Dummies count toward the tutorial instead of stats. Non-dummy kills go to the
+        // SpawnEnemiesController when the scene has one, else to its LevelHandler.
         if (!isDummy)
         {
             UpdateAchievementAndStats(isHeadshot);
 
-            LevelHandler levelHandler = FindObjectOfType<LevelHandler>();
-            levelHandler.UpdateEnemyKillCount();
+            SpawnEnemiesController spawner = FindObjectOfType<SpawnEnemiesController>();
+            if (spawner)
+            {
+                spawner.enemiesKilled++;
+                spawner.currentEnemies--;
+                spawner.UpdateKillCount();
+                spawner.ShowEnemyKillUi(name, fpsPlayer.currentweapon, flagImg.sprite);
+            }
+            else
+            {
+                LevelHandler levelHandler = FindObjectOfType<LevelHandler>();
+                levelHandler.UpdateEnemyKillCount();
+            }
         }
         else
         {

@@ -57,7 +57,7 @@ public class ChestHandler : MonoBehaviour
                 string chestTime = string.Empty;
                 // Minutes and seconds, e.g. 125 s left shows "02 : 05".
                 chestTime += ((int)(timeLeft / 60)).ToString("00") + " : ";
-                chestTime += (timeLeft % 60).ToString("00");
+                chestTime += ((int)(timeLeft % 60)).ToString("00");
                 chestTimer.text = chestTime;
             }
         }

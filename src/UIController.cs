@@ -172,6 +172,7 @@ public class UIController : MonoBehaviour
     }
     public void ResumeGame()
     {
+        CancelInvoke("GamePause");
         Time.timeScale = 1;
         pausePanel.SetActive(false);
         playerController.hitpoints = tempHealth;
@@ -493,6 +494,7 @@ public class UIController : MonoBehaviour
             AdsManager.Instance.SetEvent("RewardDoubledByWatchingVideo");
         }
             
+        AdsManager.Instance.OnRewardedVideoCallBack -= Instance_OnRewardedVideoCallBack;
     }
 
     /// <summary>

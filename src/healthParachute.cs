@@ -31,7 +31,7 @@ public class healthParachute : MonoBehaviour {
     {
         if (!isCollected)
         {
-            isCollected = false;
+            isCollected = true;
             parachute.SetActive(false);
             collectParticles.SetActive(true);
             // The collider and renderer are switched off, not the object, so the sound and the

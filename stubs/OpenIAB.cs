@@ -1,4 +1,4 @@
-// Stand-in for the OpenIAB (OnePF) in-app billing plugin: a store that answers purchases at once and
+// Stand-in for the OpenIAB (OnePF) in-app billing plugin: a store that answers purchases and
 // inventory queries on the next frame, as the plugin's message does. Purchases go unpaid unless a
 // test sets StorePays, and prices are the ones a test puts in StorePrices.
 using System;
@@ -146,14 +146,18 @@ namespace OnePF
         public static void purchaseProduct(string sku, string developerPayload)
         {
             Debug.Log("Purchase attempted: " + sku);
-            if (StorePays)
+            bool paid = StorePays;
+            EngineLoop.Later(() =>
             {
-                OpenIABEventManager.RaisePurchaseSucceeded(new Purchase { Sku = sku });
-            }
-            else
-            {
-                OpenIABEventManager.RaisePurchaseFailed(1, "Purchase of " + sku + " was not paid");
-            }
+                if (paid)
+                {
+                    OpenIABEventManager.RaisePurchaseSucceeded(new Purchase { Sku = sku });
+                }
+                else
+                {
+                    OpenIABEventManager.RaisePurchaseFailed(1, "Purchase of " + sku + " was not paid");
+                }
+            });
         }
 
         public static void queryInventory(string[] skus)

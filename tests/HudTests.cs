@@ -7,7 +7,9 @@ public class HudTests : SceneTest
     [Fact]
     public void HudButtonsToggleAndItsMessagesHideAfterThreeSeconds()
     {
-        UIController ui = StartLevel(0).ui;
+        PlayerPrefs.SetInt("AchievementGlassEye", 9);
+        LevelScene s = StartLevel(0);
+        UIController ui = s.ui;
         ui.Autofire();
         Assert.False(ui.fireComponent.autoFire);
         Assert.True(ui.fireBtn.activeSelf && ui.autoFireBtn.image.color.Equals(Color.gray));
@@ -23,13 +25,15 @@ public class HudTests : SceneTest
         Assert.True(ui.pickButton.activeSelf && ui.headShotEffect.activeSelf);
         ui.UpdateFlagText();
         Assert.Equal("1", ui.flagsText.text);
-        GameController.Instance.AchievementUnlockedUI("Glass Eye");
+        s.ads.saveData.UpdateAchievements(Belderix.Achievements.Type.GlassEye, 1);
         ui.ShowWeaponName("pulser");
-        Assert.Equal("Glass Eye", ui.AchievementText.text);
+        Assert.Equal("GlassEye", ui.AchievementText.text);
         EngineLoop.Run(2.9f);
         Assert.True(ui.AchievementBtn.activeSelf && ui.WeaponTextObj.activeSelf);
         EngineLoop.Run(0.2f);
         Assert.False(ui.AchievementBtn.activeSelf || ui.WeaponTextObj.activeSelf);
+        s.ads.saveData.UpdateAchievements(Belderix.Achievements.Type.GlassEye, 1);
+        Assert.False(ui.AchievementBtn.activeSelf);
     }
 
     [Theory]
@@ -70,6 +74,9 @@ public class HudTests : SceneTest
         Assert.Equal(400, PlayerPrefs.GetInt("Dollars"));
         Assert.Equal("400", s.ui.rewardCollected.text);
         Assert.True(Event("RewardDoubledByWatchingVideo"));
+        EngineLoop.Run(0.1f);
+        s.ui.DoubleReward();
+        Assert.Equal(600, PlayerPrefs.GetInt("Dollars"));
     }
 
     [Fact]

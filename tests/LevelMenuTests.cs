@@ -22,6 +22,30 @@ public class LevelMenuTests : SceneTest
         Assert.Equal(1, Time.timeScale);
         Assert.False(s.ui.pausePanel.activeSelf);
         Assert.Equal(40, s.player.hitpoints);
+        s.ui.PauseGame();
+        EngineLoop.Run(0.2f);
+        s.ui.ResumeGame();
+        EngineLoop.Run(1);
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void MainMenuAfterALevelHoldsThePopupsAndLoadsALevel()
+    {
+        LevelScene s = StartLevel(0);
+        s.ui.MenuBtn();
+        EngineLoop.Step();
+        LevelScene mainMenu = new LevelScene();
+        GameObject menu = mainMenu.Root("Menu");
+        menu.AddComponent<MenuController>();
+        mainMenu.Activate();
+        EngineLoop.Step();
+        s.ads.ShowRateUsPopUp();
+        Assert.NotNull(menu.GetComponentInChildren<DialogBox>());
+        s.ads.LoadScene("Scene_01");
+        Assert.NotNull(menu.GetComponentInChildren<Loading>());
+        EngineLoop.Run(0.5f);
+        Assert.Equal("Scene_01", SceneManager.GetActiveScene().name);
     }
 
     [Theory]

@@ -39,7 +39,7 @@ public class MenuTests : SceneTest
     [Fact]
     public void ReadyChestPaysAndLocksWithItsCountdown()
     {
-        ChestHandler chest = LayChest(125000);
+        ChestHandler chest = LayChest(59900);
         PlayerPrefs.SetInt("Dollars", 100);
         scene.Activate();
         EngineLoop.Step();
@@ -50,7 +50,7 @@ public class MenuTests : SceneTest
         Assert.Equal(400, Dollars);
         Assert.False(chest.chestButton.interactable || chest.crateImg.GetComponent<Button>().interactable);
         Assert.False(chest.crateImg.GetComponent<Tween_Scale>().enabled);
-        Assert.Equal("02 : 05", chest.chestTimer.text);
+        Assert.Equal("00 : 59", chest.chestTimer.text);
     }
 
     [Fact]
@@ -149,20 +149,23 @@ public class MenuTests : SceneTest
     static string Text(AchievementItem item, string part) => item.transform.Find(part).GetComponent<Text>().text;
 
     [Fact]
-    public void SavedProgressAndAHeadshotCompleteAnAchievementPaidOnCollect()
+    public void SavedCompleteAchievementIsPaidOnCollectAndStaysCollected()
     {
-        PlayerPrefs.SetInt("AchievementHeadHunter", 9);
+        PlayerPrefs.SetInt("AchievementHeadHunter", 10);
         SaveData save = scene.LayAds().saveData;
         AchievementItem item = LayRow();
         scene.Activate();
-        save.UpdateAchievements(Belderix.Achievements.Type.HeadHunter, 1);
         item.SetData(save.achievements[1]);
         Assert.Equal("10 / 10", Text(item, "Count"));
         Assert.Equal("100", Text(item, "Reward"));
         Assert.Equal("rewardButton", Shown(item));
         item.OnRewardCollectButton();
         Assert.Equal(100, Dollars);
-        Assert.Equal(10, PlayerPrefs.GetInt("AchievementHeadHunter"));
+        Assert.Equal("collectedObject", Shown(item));
+        SaveData fresh = LevelScene.Child("Fresh", menu, false).AddComponent<SaveData>();
+        fresh.achievements = new[] { new ItemData(), new ItemData { max = 10 } };
+        fresh.gameObject.SetActive(true);
+        item.SetData(fresh.achievements[1]);
         Assert.Equal("collectedObject", Shown(item));
     }
 

@@ -153,7 +153,9 @@ public class PickupTests : SceneTest
         Assert.False(go.GetComponent<BoxCollider>().enabled || go.GetComponent<MeshRenderer>().enabled);
         Assert.True(s.ui.healthRefilledText.activeSelf);
         EngineLoop.Run(3.1f);
-        Assert.False(s.ui.healthRefilledText.activeSelf);
+        s.player.hitpoints = 60;
+        crate.CollectHealth();
+        Assert.False(s.ui.healthRefilledText.activeSelf || s.player.hitpoints != 60);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using OnePF;
 using UnityEngine;
 using Xunit;
 
@@ -45,11 +46,12 @@ public class PopupTests : AdsTest
     public void RemoveAdsYesBuysItAndThePopupIsNotShownOnceBought()
     {
         Play(0.1f);
+        OpenIAB.StorePays = true;
         ads.ShowRemoveAdsPopUp();
         Answer(true);
         Assert.True(Logged("Purchase attempted: remove_ads"));
         Assert.Null(Dialog);
-        PlayerPrefs.SetString("RemoveAds", "true");
+        Assert.Equal("true", PlayerPrefs.GetString("RemoveAds"));
         ads.ShowRemoveAdsPopUp();
         Assert.Null(Dialog);
     }

@@ -84,6 +84,7 @@ namespace Belderix.Achievements
                 // The flag is set before paying, and Set then hides the reward button, so the row
                 // shows as collected.
                 _data.isRewadCollect = true;
+                AdsManager.Instance.saveData.SaveRewardCollected(_data);
 
                 FindObjectOfType<MenuController>().addCurrency(_data.valueOfReward);
                 Set();
