@@ -37,7 +37,7 @@ public class LevelMenuTests : SceneTest
         EngineLoop.Step();
         LevelScene mainMenu = new LevelScene();
         GameObject menu = mainMenu.Root("Menu");
-        menu.AddComponent<MenuController>();
+        menu.AddComponent<MenuController>().achievementItems = new Belderix.Achievements.AchievementItem[0];
         mainMenu.Activate();
         EngineLoop.Step();
         s.ads.ShowRateUsPopUp();

@@ -130,9 +130,9 @@ public class MenuTests : SceneTest
         Assert.Equal(new[] { true, false, false, false, false, false, false }, Clickable(nextDay));
     }
 
-    AchievementItem LayRow()
+    static AchievementItem LayRow(GameObject parent)
     {
-        GameObject row = LevelScene.Child("Row", menu);
+        GameObject row = LevelScene.Child("Row", parent);
         AchievementItem item = row.AddComponent<AchievementItem>();
         Set(item, "count", LevelScene.Label("Count", row));
         Set(item, "reward", LevelScene.Label("Reward", row));
@@ -140,6 +140,14 @@ public class MenuTests : SceneTest
         foreach (string part in States)
             Set(item, part, LevelScene.Child(part, row));
         return item;
+    }
+
+    /// <summary>Lays the menu's rows, one per achievement type, and returns HeadHunter's.</summary>
+    static AchievementItem LayRows(GameObject menuObject)
+    {
+        MenuController controller = menuObject.GetComponent<MenuController>();
+        controller.achievementItems = Enumerable.Range(0, 8).Select(i => LayRow(menuObject)).ToArray();
+        return controller.achievementItems[1];
     }
 
     static readonly string[] States = { "progressObject", "rewardButton", "collectedObject" };
@@ -152,27 +160,34 @@ public class MenuTests : SceneTest
     public void SavedCompleteAchievementIsPaidOnCollectAndStaysCollected()
     {
         PlayerPrefs.SetInt("AchievementHeadHunter", 10);
-        SaveData save = scene.LayAds().saveData;
-        AchievementItem item = LayRow();
+        scene.LayAds();
+        AchievementItem item = LayRows(menu);
         scene.Activate();
-        item.SetData(save.achievements[1]);
+        EngineLoop.Step();
         Assert.Equal("10 / 10", Text(item, "Count"));
         Assert.Equal("100", Text(item, "Reward"));
         Assert.Equal("rewardButton", Shown(item));
         item.OnRewardCollectButton();
         Assert.Equal(100, Dollars);
         Assert.Equal("collectedObject", Shown(item));
-        SaveData fresh = LevelScene.Child("Fresh", menu, false).AddComponent<SaveData>();
-        fresh.achievements = new[] { new ItemData(), new ItemData { max = 10 } };
-        fresh.gameObject.SetActive(true);
-        item.SetData(fresh.achievements[1]);
+        // The game starts again: a new AdsManager and menu, with only PlayerPrefs kept.
+        UnityEngine.Object.Destroy(AdsManager.Instance.gameObject);
+        SceneManager.LoadScene("Main Menu");
+        EngineLoop.Step();
+        LevelScene restarted = new LevelScene();
+        restarted.LayAds();
+        GameObject nextMenu = restarted.Root("Menu");
+        nextMenu.AddComponent<MenuController>();
+        item = LayRows(nextMenu);
+        restarted.Activate();
+        EngineLoop.Step();
         Assert.Equal("collectedObject", Shown(item));
     }
 
     [Fact]
     public void UnfinishedAchievementShowsItsProgress()
     {
-        AchievementItem item = LayRow();
+        AchievementItem item = LayRow(menu);
         item.SetData(new ItemData { current = 5, max = 10, valueOfReward = 100 });
         Assert.Equal("05 / 10", Text(item, "Count"));
         Assert.Equal(0.5f, item.transform.Find("Filler").GetComponent<Image>().fillAmount);
