@@ -292,10 +292,11 @@ public class AdsManager : MonoBehaviour,AdsPlacement
 
 			// The JSON is split on the key name and the second piece is sliced. From
 			// ..."countryCode":"DE",... the piece starts with ":"DE", so Substring(3, 2) gives
-			// "DE". An empty reply leaves countryCode unset, and StartConsent then matches no
-			// country.
+			// "DE". An empty reply, or one without the key, leaves countryCode unset, and
+			// StartConsent then matches no country.
 			string[] values = output.Split (new string[] { "countryCode" }, StringSplitOptions.RemoveEmptyEntries);
-			countryCode = values.GetValue (1).ToString ().Substring (3, 2);
+			if (values.Length > 1)
+				countryCode = values.GetValue (1).ToString ().Substring (3, 2);
 
 		}
 		StartConsent ();
@@ -326,7 +327,7 @@ public class AdsManager : MonoBehaviour,AdsPlacement
 
 
 		if (countryCode == "BE" ||
-		    countryCode == "EL" ||
+		    countryCode == "GR" ||
 		    countryCode == "LT" ||
 		    countryCode == "PT" ||
 		    countryCode == "BG" ||
@@ -352,7 +353,7 @@ public class AdsManager : MonoBehaviour,AdsPlacement
 		    countryCode == "IE" ||
 		    countryCode == "LV" ||
 		    countryCode == "PL" ||
-		    countryCode == "UK" ||
+		    countryCode == "GB" ||
 		    countryCode == "CH" ||
 		    countryCode == "NO" ||
 		    countryCode == "IS" ||
@@ -573,15 +574,15 @@ public class AdsManager : MonoBehaviour,AdsPlacement
 			return false;
 		}
 		if (!rewardBasedVideo.IsLoaded ()) {
-			rewardBasedVideo.LoadAd (rewardedRequest, admobRewardBasedVideoAdId);
+			rewardBasedVideo.LoadAd (rewardedRequest, TestMode ? "ca-app-pub-3940256099942544/5224354917" : admobRewardBasedVideoAdId);
 		}
 		return rewardBasedVideo.IsLoaded ();
 	}
 
 	/// <summary>
-	/// Stores the reward parameters and subscribes just before Show. The handler unsubscribes
-	/// itself, so each rewarded view fires the callback at most once. Nothing is raised if the
-	/// video was not loaded.
+	/// Stores the reward parameters and subscribes just before Show, once: a handler left by a view
+	/// closed before its reward is removed first. The handler unsubscribes itself, so each rewarded
+	/// view fires the callback at most once. Nothing is raised if the video was not loaded.
 	/// </summary>
 	public void ShowRewardedVideo (RewardType rewardType, int rewardAmount)
 	{
@@ -593,6 +594,7 @@ public class AdsManager : MonoBehaviour,AdsPlacement
 
 			_rewardType = rewardType;
 			_rewardValue = rewardAmount;
+			rewardBasedVideo.OnAdRewarded -= RewardBasedVideo_OnAdRewarded;
 			rewardBasedVideo.OnAdRewarded += RewardBasedVideo_OnAdRewarded;
 			rewardBasedVideo.Show ();
 		}

@@ -136,9 +136,6 @@ public class Basic_AI : MonoBehaviour
         col = this.GetComponentsInChildren<Collider>();
         findNearestJumpRate = changePositionRate - 2;
         jumpPoints = GameObject.FindGameObjectsWithTag("OffMesh");
-        // Writes to the bullet prefab itself, so enemies sharing one prefab share whichever damage
-        // value was set last.
-        bullet.GetComponentInChildren<DamagePlayer>().damage = damageToPlayer;
         // Every enemy starts alerted and active.
         SetEnemyBehaviour();
         // The indicator is added after 2 s, and the same call then resets changePositionRate to 5
@@ -342,6 +339,7 @@ public class Basic_AI : MonoBehaviour
         GameObject clone = Instantiate(bullet, muzzle.transform.position, muzzle.transform.rotation) as GameObject;
         clone.GetComponent<EffectSettings>().Target = playerTarget.gameObject;
         clone.GetComponentInChildren<DamagePlayer>().enemyName = name;
+        clone.GetComponentInChildren<DamagePlayer>().damage = damageToPlayer;
 
         if (fireAudio)
             fireAudio.PlayOneShot(fireSound);

@@ -617,8 +617,9 @@ public class EnemyAI : MonoBehaviour
         if (BasicBehavior == Movement.WALKER)
         {
 
-            if (Agent.destination == CurrentWaypoints[nextPoint])
-                moveTime += Time.smoothDeltaTime;
+            // The stay timer counts only at the waypoint, so it is held at zero on the way there.
+            if (Agent.destination == CurrentWaypoints[nextPoint] && Agent.remainingDistance > 0.2f)
+                moveTime = 0;
             if (Alerted)
             {
 

@@ -11,7 +11,7 @@ public class FadeInController : MonoBehaviour {
 
 	IEnumerator fadeIn(){
 		Color col = GetComponent<Image> ().color;
-
+		col.a = 0;
 		GetComponent<Image> ().color = col;
 
 		// MoveTowards lands exactly on 1, so the loop ends; from alpha 0 at 1.5 per second this

@@ -278,10 +278,12 @@ public class GameController : MonoBehaviour
         }
 
     }
+    Coroutine selecting;
     public void SelectGun(int idNotIndex)
     {
-        StopCoroutine(weaponSelector.selectWeapon(idNotIndex));
-        StartCoroutine(weaponSelector.selectWeapon(idNotIndex));
+        if (selecting != null)
+            StopCoroutine(selecting);
+        selecting = StartCoroutine(weaponSelector.selectWeapon(idNotIndex));
     }
     /// <summary>
     /// Shows at most once per GameController. It pauses the game through timeScale until
@@ -310,6 +312,7 @@ public class GameController : MonoBehaviour
             // the button does nothing.
             if (AdsManager.Instance.HasRewardedVideo())
             {
+                AdsManager.Instance.OnRewardedVideoCallBack -= AdsManager_Instance_OnRewardedVideoCallBack;
                 AdsManager.Instance.OnRewardedVideoCallBack += AdsManager_Instance_OnRewardedVideoCallBack;
                 AdsManager.Instance.ShowRewardedVideo(RewardType.Health, 200);
             }
@@ -331,6 +334,13 @@ public class GameController : MonoBehaviour
             FindObjectOfType<playercontroller>().hitpoints = 100;
             HideHealthPopup();
         }
+    }
+
+    void OnDestroy()
+    {
+        // The handler stays on the kept AdsManager, so it leaves with this GameController.
+        if (AdsManager.Instance)
+            AdsManager.Instance.OnRewardedVideoCallBack -= AdsManager_Instance_OnRewardedVideoCallBack;
     }
 
     void DisableEffect()

@@ -16,6 +16,7 @@ public class PickupItem : MonoBehaviour
     /// </summary>
     public void Drop(int ammo)
     {
+        this.ammo = ammo;
         gameObject.SetActive(true);
         gameObject.transform.SetParent(pickupParent);
         if (!rb)

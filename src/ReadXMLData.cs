@@ -45,7 +45,7 @@ public class ReadXMLData : MonoBehaviour
 		yield return www;
 
 		seconds += 15f;
-		while (!(www.isDone))
+		while (!string.IsNullOrEmpty(www.error))
 		{
 			yield return new WaitForSeconds (seconds);
 			www = new WWW (url);
@@ -101,10 +101,11 @@ public class ReadXMLData : MonoBehaviour
 		dataLoaded = true; 
 
 		MenuController menuController = FindObjectOfType<MenuController> ();
-		foreach (var item in menuController.latestGameBtn)
-		{
-			item.SetActive (true);
-		}
+		if (menuController)
+			foreach (var item in menuController.latestGameBtn)
+			{
+				item.SetActive (true);
+			}
 
 	
 	}

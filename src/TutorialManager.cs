@@ -127,10 +127,10 @@ public class TutorialManager : MonoBehaviour
 
     public void ActiveStep6()
     {
-        // Counts every call. Step 6 opens only on exactly the third call, and only if step 5 is
-        // showing. Later calls can never match again.
+        // Counts every call. Step 6 opens on the third call or any later one, and only if step 5
+        // is showing.
         killCount++;
-        if (step5Objs[0].activeInHierarchy && killCount == 3)
+        if (step5Objs[0].activeInHierarchy && killCount >= 3)
         {
             foreach (GameObject objs in step5Objs)
             {

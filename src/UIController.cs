@@ -224,7 +224,8 @@ public class UIController : MonoBehaviour
             if (AdsManager.Instance)
                 AdsManager.Instance.SetEvent("GameFailed_" + Globals.currentMission + "_Level_" + Globals.currentLevelNumber);
 
-        AdsManager.Instance.SetEvent("Game_Failed");
+        if (AdsManager.Instance)
+            AdsManager.Instance.SetEvent("Game_Failed");
         Time.timeScale = 0;
     }
     public void CloseRespawnPopup()
@@ -271,7 +272,6 @@ public class UIController : MonoBehaviour
                 AdsManager.Instance.SetEvent("GameComplete_" + Globals.currentMission + "_Level_" + Globals.currentLevelNumber);
         if (AdsManager.Instance)
             AdsManager.Instance.SetEvent("Game_Completed");
-        int reward = PlayerPrefs.GetInt("Dollars", 0);
         // Pays 100 per enemy. For example, 8 enemies give 800.
         cash = FindObjectOfType<LevelHandler>().totalEnemies * 100;
       
@@ -285,8 +285,9 @@ public class UIController : MonoBehaviour
             yield return null;
         }
  
-        // Dollars is saved only after the count-up finishes. The balance was read before the count
-        // began.
+        // Dollars is saved only after the count-up finishes. The balance is read then, so a doubled
+        // reward saved during the count-up is kept.
+        int reward = PlayerPrefs.GetInt("Dollars", 0);
         reward += cash;
         PlayerPrefs.SetInt("Dollars", reward);
 
@@ -307,7 +308,8 @@ public class UIController : MonoBehaviour
         {
             SceneManager.LoadScene("Scene_02");
         }
-        AdsManager.Instance.SetEvent("NextButton");
+        if (AdsManager.Instance)
+            AdsManager.Instance.SetEvent("NextButton");
     }
     public void UpdateEnemiesCounter(int killed , int total)
     {
@@ -465,6 +467,7 @@ public class UIController : MonoBehaviour
         {
             if (AdsManager.Instance.HasRewardedVideo())
             {
+                AdsManager.Instance.OnRewardedVideoCallBack -= Instance_OnRewardedVideoCallBack;
                 AdsManager.Instance.OnRewardedVideoCallBack += Instance_OnRewardedVideoCallBack;
                 AdsManager.Instance.ShowRewardedVideo(RewardType.DoubleReward, cash);
             }
@@ -480,8 +483,8 @@ public class UIController : MonoBehaviour
     }
     private void Instance_OnRewardedVideoCallBack(RewardVideoResults _result, RewardType _rewardType, int _valueOfReward)
     {
-        // Only a finished DoubleReward video pays. It adds cash a second time on top of what
-        // CompleteGame already saved, so the total is cash*2.
+        // Only a finished DoubleReward video pays. It adds cash a second time beside what
+        // CompleteGame saves, so the total is cash*2.
         if (_rewardType == RewardType.DoubleReward && _result == RewardVideoResults.Completed)
         {
             int reward = PlayerPrefs.GetInt("Dollars", 0);
@@ -495,6 +498,12 @@ public class UIController : MonoBehaviour
         }
             
         AdsManager.Instance.OnRewardedVideoCallBack -= Instance_OnRewardedVideoCallBack;
+    }
+    void OnDestroy()
+    {
+        // A video closed before its reward leaves the handler on the kept AdsManager.
+        if (AdsManager.Instance)
+            AdsManager.Instance.OnRewardedVideoCallBack -= Instance_OnRewardedVideoCallBack;
     }
 
     /// <summary>

@@ -149,6 +149,9 @@ namespace GoogleMobileAds.Api
 
         public event EventHandler<Reward> OnAdRewarded;
 
+        /// <summary>Set by a test: the player closes the next videos before their end, unrewarded.</summary>
+        public bool PlayerCloses;
+
         private RewardBasedVideoAd()
         {
         }
@@ -181,7 +184,8 @@ namespace GoogleMobileAds.Api
         }
 
         /// <summary>
-        /// Plays a loaded video to its end. Showing uses the ad up, then the player is rewarded.
+        /// Plays a loaded video to its end. Showing uses the ad up, then the player is rewarded,
+        /// unless the player closes it first.
         /// </summary>
         public void Show()
         {
@@ -191,7 +195,8 @@ namespace GoogleMobileAds.Api
             }
             Debug.Log("Rewarded video shown: " + unitId);
             loaded = false;
-            OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+            if (!PlayerCloses)
+                OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
         }
     }
 }

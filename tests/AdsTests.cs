@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Firebase.Analytics;
 using GoogleMobileAdsMediationTestSuite.Api;
@@ -99,6 +100,7 @@ public class AdsTests : AdsTest
     public void RewardedVideoRewardsOncePerViewWithItsTypeAndAmount()
     {
         AdsTestManager tester = scene.Root("AdsTest").AddComponent<AdsTestManager>();
+        ads.TestMode = true;
         Play(0.3f);
         var rewards = new List<(RewardVideoResults, RewardType, int)>();
         ads.OnRewardedVideoCallBack += (result, type, amount) => rewards.Add((result, type, amount));
@@ -107,6 +109,14 @@ public class AdsTests : AdsTest
         Assert.True(ads.HasRewardedVideo());
         ads.ShowRewardedVideo(RewardType.Health, 200);
         Assert.Equal(new[] { (RewardVideoResults.Completed, RewardType.Cash, 100), (RewardVideoResults.Completed, RewardType.Health, 200) }, rewards);
+        Assert.True(ads.HasRewardedVideo());
+        GoogleMobileAds.Api.RewardBasedVideoAd.Instance.PlayerCloses = true;
+        ads.ShowRewardedVideo(RewardType.Cash, 50);
+        GoogleMobileAds.Api.RewardBasedVideoAd.Instance.PlayerCloses = false;
+        Assert.True(ads.HasRewardedVideo());
+        ads.ShowRewardedVideo(RewardType.Cash, 60);
+        Assert.Equal((RewardVideoResults.Completed, RewardType.Cash, 60), Assert.Single(rewards.Skip(2)));
+        Assert.All(EngineLoop.Log.FindAll(line => line.StartsWith("Rewarded video shown")), line => Assert.EndsWith("3940256099942544/5224354917", line));
     }
 
     [Fact]

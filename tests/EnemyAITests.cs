@@ -43,6 +43,8 @@ public class EnemyAITests : SceneTest
         EngineLoop.Run(0.4f);
         Assert.True(a.transform.position == a.CurrentWaypoints[0]);
         Assert.True(EngineLoop.RunUntil(() => Vector3.Distance(a.transform.position, a.CurrentWaypoints[1]) <= 0.2f, 3));
+        EngineLoop.Run(0.9f);
+        Assert.True(Vector3.Distance(a.transform.position, a.CurrentWaypoints[1]) <= 0.2f);
         Assert.True(EngineLoop.RunUntil(() => Vector3.Distance(a.transform.position, a.CurrentWaypoints[0]) <= 0.2f, 3));
         Assert.False(a.Alerted || Logged("Audio: A plays fire"));
         Touch(a.Detector.GetComponent<HitPoint>(), s.player);

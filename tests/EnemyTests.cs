@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -45,6 +46,17 @@ public class EnemyTests : SceneTest
         Assert.True(Logged("Audio: GameController plays dead"));
         EngineLoop.Run(4.5f);
         Assert.False(ragdoll || gun);
+    }
+
+    [Fact]
+    public void EnemiesSharingABulletPrefabFireTheirOwnDamage()
+    {
+        LevelScene s = Play(2);
+        s.enemies[1].damageToPlayer = 9;
+        s.enemies[0].bullet.GetComponentInChildren<DamagePlayer>().tag = "Finish";
+        s.game.SetLevel();
+        EngineLoop.Run(3);
+        Assert.Equal(new float[] { 5, 9 }, GameObject.FindGameObjectsWithTag("Finish").Select(b => b.GetComponent<DamagePlayer>().damage).Distinct().OrderBy(d => d));
     }
 
     [Fact]

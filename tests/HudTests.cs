@@ -77,6 +77,19 @@ public class HudTests : SceneTest
         EngineLoop.Run(0.1f);
         s.ui.DoubleReward();
         Assert.Equal(600, PlayerPrefs.GetInt("Dollars"));
+        var video = GoogleMobileAds.Api.RewardBasedVideoAd.Instance;
+        video.PlayerCloses = true;
+        s.ui.DoubleReward();
+        video.PlayerCloses = false;
+        s.ui.DoubleReward();
+        Assert.Equal(800, PlayerPrefs.GetInt("Dollars"));
+        video.PlayerCloses = true;
+        s.ui.DoubleReward();
+        video.PlayerCloses = false;
+        s.ui.RestartGame();
+        EngineLoop.Step();
+        StartLevel(0).ui.DoubleReward();
+        Assert.Equal(800, PlayerPrefs.GetInt("Dollars"));
     }
 
     [Fact]

@@ -277,7 +277,9 @@ public class MenuTests : SceneTest
         if (!reachable)
             Application.internetReachability = NetworkReachability.NotReachable;
         ReadXMLData reader = LayFeed(reachable ? new Uri(Path.Combine(Path.GetTempPath(), "menu-tests-absent.xml")).AbsoluteUri : Feed());
-        Assert.True(EngineLoop.RunUntil(() => Logged(logged)));
+        for (int i = 0; i < 400 && !Logged(logged); i++)
+            EngineLoop.Run(1);
+        Assert.True(Logged(logged));
         EngineLoop.Run(0.5f);
         Assert.False(reader.dataLoaded || menu.GetComponent<MenuController>().latestGameBtn[0].activeSelf);
     }

@@ -57,6 +57,10 @@ public class MoverTests : SceneTest
         EngineLoop.Run(0.4f);
         Assert.Equal(1, fade.color.a);
         Assert.False(s.ui.fadeImg.GetComponent<FadeInController>().enabled);
+        s.ui.fadeImg.GetComponent<FadeInController>().enabled = true;
+        EngineLoop.Run(0.4f);
+        Assert.InRange(fade.color.a, 0.5f, 0.7f);
+        EngineLoop.Run(0.4f);
         s.ui.fadeImg.GetComponent<FadeOutController>().enabled = true;
         EngineLoop.Run(0.8f);
         Assert.Equal(0, fade.color.a);

@@ -49,5 +49,9 @@ public class PlayerDeathTests : SceneTest
         s.ui.CloseRespawnPopup();
         Assert.False(s.ui.gameFailPanel.activeSelf);
         Assert.True(Event("RespawnedWithoutWatchingVideo"));
+        AdsManager.Instance = null;
+        Time.timeScale = 1;
+        s.ui.FailGame();
+        Assert.Equal(0, Time.timeScale);
     }
 }

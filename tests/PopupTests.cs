@@ -76,10 +76,13 @@ public class PopupTests : AdsTest
         return new Uri(path).AbsoluteUri;
     }
 
-    [Fact]
-    public void ListedCountryIsAskedItsAgeAndTheAnswerSetsConsent()
+    [Theory]
+    [InlineData("DE")]
+    [InlineData("GB")]
+    [InlineData("GR")]
+    public void ListedCountryIsAskedItsAgeAndTheAnswerSetsConsent(string country)
     {
-        ads.getCountryCodeAPI = Lookup("DE");
+        ads.getCountryCodeAPI = Lookup(country);
         scene.Activate();
         Assert.True(EngineLoop.RunUntil(() => Dialog != null));
         Assert.Equal("Age Verification", Dialog.headingText.text);

@@ -24,6 +24,7 @@ public abstract class SceneTest
         FirebaseAnalytics.LoggedEvents.Clear();
         OpenIAB.StorePays = false;
         OpenIAB.StorePrices.Clear();
+        GoogleMobileAds.Api.RewardBasedVideoAd.Instance.PlayerCloses = false;
     }
 
     /// <summary>Lays and activates a level scene, then runs its first frames.</summary>

@@ -13,6 +13,29 @@ public class TutorialTests : SceneTest
         Assert.True(step.activeSelf);
     }
 
+    static GameObject[] Steps(GameObject root, int n) => Enumerable.Range(0, n).Select(i =>
+    {
+        GameObject go = LevelScene.Child("Step", root, false);
+        go.AddComponent<Image>().enabled = false;
+        go.AddComponent<Tween_Scale>();
+        go.AddComponent<Button>().enabled = false;
+        return go;
+    }).ToArray();
+
+    [Fact]
+    public void KillsBeforeStepFiveLetTheNextKillOpenStepSix()
+    {
+        TutorialManager t = new GameObject("Tutorial").AddComponent<TutorialManager>();
+        t.step4Objs = Steps(t.gameObject, 2);
+        t.step5Objs = Steps(t.gameObject, 1);
+        t.step6Objs = Steps(t.gameObject, 3);
+        for (int i = 0; i < 3; i++)
+            t.ActiveStep6();
+        t.ActiveStep5();
+        t.ActiveStep6();
+        Assert.True(t.step6Objs[0].activeSelf && !t.step5Objs[0].activeSelf);
+    }
+
     [Fact]
     public void TutorialRunsItsStepsOnTimersAndDummyKillsAndEndsWithTheLevelComplete()
     {
@@ -21,14 +44,7 @@ public class TutorialTests : SceneTest
             dummy.isDummy = true;
         s.gun.transform.localRotation = Quaternion.Euler(0, 90, 0);
         GameObject root = s.Root("Tutorial");
-        GameObject[] Steps(int n) => Enumerable.Range(0, n).Select(i =>
-        {
-            GameObject go = LevelScene.Child("Step", root, false);
-            go.AddComponent<Image>().enabled = false;
-            go.AddComponent<Tween_Scale>();
-            go.AddComponent<Button>().enabled = false;
-            return go;
-        }).ToArray();
+        GameObject[] Steps(int n) => TutorialTests.Steps(root, n);
         TutorialManager t = root.AddComponent<TutorialManager>();
         t.step1Objs = Steps(1)[0];
         t.step2Objs = Steps(1);
