@@ -796,10 +796,6 @@ public class EnemyAI : MonoBehaviour
     void Die(bool isExplosion)
     {
 
-        if (DeadSound)
-        {
-            AudioManager.PlayOneShot(DeadSound);
-        }
         if (deadReplacement)
         {
             GameObject replacement = Instantiate(deadReplacement, transform.position, transform.rotation) as GameObject;
