@@ -296,7 +296,7 @@ public class AdsManager : MonoBehaviour,AdsPlacement
 			// StartConsent then matches no country.
 			string[] values = output.Split (new string[] { "countryCode" }, StringSplitOptions.RemoveEmptyEntries);
 			if (values.Length > 1)
-				countryCode = values.GetValue (1).ToString ().Substring (3, 2);
+				countryCode = values [1].Substring (3, 2);
 
 		}
 		StartConsent ();

@@ -336,7 +336,7 @@ public class Basic_AI : MonoBehaviour
         Quaternion myRotation = Quaternion.LookRotation(fireDir);
         transform.rotation = myRotation;
 
-        GameObject clone = Instantiate(bullet, muzzle.transform.position, muzzle.transform.rotation) as GameObject;
+        GameObject clone = Instantiate(bullet, muzzle.transform.position, muzzle.transform.rotation);
         clone.GetComponent<EffectSettings>().Target = playerTarget.gameObject;
         clone.GetComponentInChildren<DamagePlayer>().enemyName = name;
         clone.GetComponentInChildren<DamagePlayer>().damage = damageToPlayer;
@@ -450,12 +450,12 @@ public class Basic_AI : MonoBehaviour
 
         if (deadReplacement)
         {
-            GameObject clone = Instantiate(deadReplacement, transform.position, transform.rotation) as GameObject;
+            GameObject clone = Instantiate(deadReplacement, transform.position, transform.rotation);
             deadBody = clone.transform;
 
             Collider[] cols = deadBody.GetComponentsInChildren<Collider>();
 
-            Component[] rigidbody = deadBody.GetComponentsInChildren<Rigidbody>();
+            Rigidbody[] rigidbody = deadBody.GetComponentsInChildren<Rigidbody>();
             foreach (Rigidbody rigid in rigidbody)
             {
                 // Only the spine bone is pushed, with an impulse of 10 directly away from the

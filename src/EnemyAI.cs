@@ -578,7 +578,7 @@ public class EnemyAI : MonoBehaviour
 
                 if (enemyType == EnemyType.giant)
                 {
-                    GameObject newBullet = (GameObject)GameObject.Instantiate(giantFire, Muzzle.transform.position, Muzzle.transform.rotation);
+                    GameObject newBullet = Instantiate(giantFire, Muzzle.transform.position, Muzzle.transform.rotation);
                     newBullet.GetComponent<EffectSettings>().Target = PlayerTaregt.gameObject;
 
                 }
@@ -798,7 +798,7 @@ public class EnemyAI : MonoBehaviour
 
         if (deadReplacement)
         {
-            GameObject replacement = Instantiate(deadReplacement, transform.position, transform.rotation) as GameObject;
+            GameObject replacement = Instantiate(deadReplacement, transform.position, transform.rotation);
             dead = replacement.transform;
             if (dead != null)
             {

@@ -3,7 +3,7 @@ using UnityEngine;
 public class EnemyTarget : MonoBehaviour {
     public GameObject[] targets;
 
-    public float minDistance = (float)5000;
+    public float minDistance = 5000f;
     public Transform nearTarget;
 
     /// <summary>
@@ -14,7 +14,7 @@ public class EnemyTarget : MonoBehaviour {
     public Transform  SetEnemyTarget()
     {
         targets = GameObject.FindGameObjectsWithTag("PlayerTarget");//all player targets in the scene
-        minDistance = (float)5000;//set the minimum distance so that we are able to decrease it
+        minDistance = 5000f;//set the minimum distance so that we are able to decrease it
 
         for (int i = 0; i < targets.Length; i++)//loop through the array
         {

@@ -89,7 +89,7 @@ public class RocketEnemyAI : MonoBehaviour
         }
         if (deadReplacement)
         {
-            GameObject ragdoll = (GameObject)Instantiate(deadReplacement, transform.position, transform.rotation);
+            GameObject ragdoll = Instantiate(deadReplacement, transform.position, transform.rotation);
             deadBody = ragdoll.transform;
 
             Collider[] cols = deadBody.GetComponentsInChildren<Collider>();

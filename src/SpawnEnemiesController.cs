@@ -91,7 +91,7 @@ public class SpawnEnemiesController : MonoBehaviour
         {
             if (currentEnemies < maxEnemiesInScene)
             {
-                GameObject temp = (GameObject)Instantiate(enemies[enemyToIns], spawnPoints[RandNumList[count]].position, Quaternion.identity);
+                Instantiate(enemies[enemyToIns], spawnPoints[RandNumList[count]].position, Quaternion.identity);
                 currentEnemies++;
                 enemiesSpawned++;
                 count++;

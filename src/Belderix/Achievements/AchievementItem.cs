@@ -47,7 +47,7 @@ namespace Belderix.Achievements
                 }
                 if (filler)
                 {
-                    filler.fillAmount = (float)_data.current / (float)_data.max;
+                    filler.fillAmount = (float)_data.current / _data.max;
                 }
                 if (reward)
                 {
@@ -59,20 +59,20 @@ namespace Belderix.Achievements
                 }
                 // Completion is recomputed from the counts on every refresh, replacing any stored
                 // value.
-                _data.isCompleted = _data.current >= _data.max ? true : false;
+                _data.isCompleted = _data.current >= _data.max;
 
                 // Reward Btn
                 if (rewardButton)
                 {
-                    rewardButton.SetActive((_data.isCompleted && !_data.isRewadCollect)?true : false);
+                    rewardButton.SetActive(_data.isCompleted && !_data.isRewadCollect);
                 }
                 if (collectedObject)
                 {
-                    collectedObject.SetActive((_data.isCompleted && _data.isRewadCollect) ? true : false);
+                    collectedObject.SetActive(_data.isCompleted && _data.isRewadCollect);
                 }
                 if (progressObject)
                 {
-                    progressObject.SetActive((!_data.isCompleted) ? true : false);
+                    progressObject.SetActive(!_data.isCompleted);
                 }
             }
         }
