@@ -781,7 +781,7 @@ public class AdsManager : MonoBehaviour,AdsPlacement
 			return;
 		}
 		DialogBox dialog = Instantiate (DialogBox, Vector3.zero, Quaternion.identity);
-		dialog.GetComponent<DialogBox> ().SetPopUpDetails ("RateUsPopUp", "Will you Rate Us?", "Yes", "No", "You might have liked our game, tap on YES and give us a review.");
+		dialog.SetPopUpDetails ("RateUsPopUp", "Will you Rate Us?", "Yes", "No", "You might have liked our game, tap on YES and give us a review.");
 
 		dialog.transform.SetParent (CanvasObj.transform, false);
 
@@ -796,7 +796,7 @@ public class AdsManager : MonoBehaviour,AdsPlacement
 		}
 		DialogBox dialog = Instantiate (DialogBox, Vector3.zero, Quaternion.identity);
 
-		dialog.GetComponent<DialogBox> ().SetPopUpDetails ("RemoveAdsPopUp", "Want to remove ads?", "Yes", "No", "Tap on YES and purchase REMOVE_ADS bundle to make your game free from ads.");
+		dialog.SetPopUpDetails ("RemoveAdsPopUp", "Want to remove ads?", "Yes", "No", "Tap on YES and purchase REMOVE_ADS bundle to make your game free from ads.");
 		dialog.transform.SetParent (CanvasObj.transform, false);
 
 	}
@@ -810,11 +810,11 @@ public class AdsManager : MonoBehaviour,AdsPlacement
 	{
 		DialogBox dialog = Instantiate (DialogBox, Vector3.zero, Quaternion.identity);
 		if (negativeButtonText == string.Empty && instruction != string.Empty) {
-			dialog.GetComponent<DialogBox> ().SetPopUpDetails (popUpName, heading, positiveButtonText, instruction, image);
+			dialog.SetPopUpDetails (popUpName, heading, positiveButtonText, instruction, image);
 		} else if (instruction == string.Empty) {
-			dialog.GetComponent<DialogBox> ().SetPopUpDetails (popUpName, heading, positiveButtonText, image);
+			dialog.SetPopUpDetails (popUpName, heading, positiveButtonText, image);
 		} else {
-			dialog.GetComponent<DialogBox> ().SetPopUpDetails (popUpName, heading, positiveButtonText, negativeButtonText, instruction, image);
+			dialog.SetPopUpDetails (popUpName, heading, positiveButtonText, negativeButtonText, instruction, image);
 		}
 
 		dialog.transform.SetParent (CanvasObj.transform, false);
@@ -828,7 +828,7 @@ public class AdsManager : MonoBehaviour,AdsPlacement
 			return;
 		}
 		DialogBox dialog = Instantiate (DialogBox, Vector3.zero, Quaternion.identity);
-		dialog.GetComponent<DialogBox> ().SetPopUpDetails ("IPPermission", "User Permissions..!", "Yes", "No", "We are collecting your ip address for analytics purpose, Do you want us to allow this?");
+		dialog.SetPopUpDetails ("IPPermission", "User Permissions..!", "Yes", "No", "We are collecting your ip address for analytics purpose, Do you want us to allow this?");
 
 		dialog.transform.SetParent (CanvasObj.transform, false);
 
@@ -853,7 +853,7 @@ public class AdsManager : MonoBehaviour,AdsPlacement
 	void ShowAgePopUp ()
 	{
 		DialogBox dialog = Instantiate (DialogBox, Vector3.zero, Quaternion.identity);
-		dialog.GetComponent<DialogBox> ().SetPopUpDetails ("AgePopUp", "Age Verification", "Yes", "No", "Are you under 16?");
+		dialog.SetPopUpDetails ("AgePopUp", "Age Verification", "Yes", "No", "Are you under 16?");
 
 		dialog.transform.SetParent (CanvasObj.transform, false);
 

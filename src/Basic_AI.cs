@@ -333,8 +333,7 @@ public class Basic_AI : MonoBehaviour
         agent.isStopped = true;
 
         // Turns the whole body toward the player, including any height difference.
-        Quaternion myRotation = Quaternion.LookRotation(fireDir);
-        transform.rotation = myRotation;
+        transform.rotation = Quaternion.LookRotation(fireDir);
 
         GameObject clone = Instantiate(bullet, muzzle.transform.position, muzzle.transform.rotation);
         clone.GetComponent<EffectSettings>().Target = playerTarget.gameObject;
@@ -452,8 +451,6 @@ public class Basic_AI : MonoBehaviour
         {
             GameObject clone = Instantiate(deadReplacement, transform.position, transform.rotation);
             deadBody = clone.transform;
-
-            Collider[] cols = deadBody.GetComponentsInChildren<Collider>();
 
             Rigidbody[] rigidbody = deadBody.GetComponentsInChildren<Rigidbody>();
             foreach (Rigidbody rigid in rigidbody)

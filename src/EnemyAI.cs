@@ -175,8 +175,7 @@ public class EnemyAI : MonoBehaviour
         {
             // An alerted enemy has a one-in-three chance to announce on each move.
             // AlertAnnouncings must not be empty then.
-            int temp = UnityEngine.Random.Range(0, 3);
-            if (temp == 0)
+            if (UnityEngine.Random.Range(0, 3) == 0)
                 AudioManager.PlayOneShot(AlertAnnouncings[UnityEngine.Random.Range(0, AlertAnnouncings.Length)]);
         }
 
@@ -218,8 +217,7 @@ public class EnemyAI : MonoBehaviour
         if (AudioManager)
         {
             // One-in-two chance of an announcement when the alert is raised.
-            int temp = UnityEngine.Random.Range(0, 2);
-            if (temp == 0)
+            if (UnityEngine.Random.Range(0, 2) == 0)
                 AudioManager.PlayOneShot(AlertAnnouncings[UnityEngine.Random.Range(0, AlertAnnouncings.Length)]);
         }
 
@@ -307,8 +305,7 @@ public class EnemyAI : MonoBehaviour
         }
         if (Anim.GetFloat("State_ID") != idleID)
         {
-            float temp = Mathf.MoveTowards(Anim.GetFloat("State_ID"), idleID, Time.smoothDeltaTime * speedOfChangeState);
-            Anim.SetFloat("State_ID", temp);
+            Anim.SetFloat("State_ID", Mathf.MoveTowards(Anim.GetFloat("State_ID"), idleID, Time.smoothDeltaTime * speedOfChangeState));
         }
 
         if (canFire)
@@ -326,8 +323,7 @@ public class EnemyAI : MonoBehaviour
 
         // Walking blends toward the same State_ID as running. Only the agent speed and
         // acceleration differ.
-        float temp = Mathf.MoveTowards(Anim.GetFloat("State_ID"), 2, Time.smoothDeltaTime * speedOfChangeState);
-        Anim.SetFloat("State_ID", temp);
+        Anim.SetFloat("State_ID", Mathf.MoveTowards(Anim.GetFloat("State_ID"), 2, Time.smoothDeltaTime * speedOfChangeState));
 
         if (canFire)
             canFire = false;
@@ -350,8 +346,7 @@ public class EnemyAI : MonoBehaviour
 
         if (Anim.GetFloat("State_ID") != 2)
         {
-            float temp = Mathf.MoveTowards(Anim.GetFloat("State_ID"), 2, Time.smoothDeltaTime * speedOfChangeState);
-            Anim.SetFloat("State_ID", temp);
+            Anim.SetFloat("State_ID", Mathf.MoveTowards(Anim.GetFloat("State_ID"), 2, Time.smoothDeltaTime * speedOfChangeState));
         }
 
         if (canFire)
@@ -369,8 +364,7 @@ public class EnemyAI : MonoBehaviour
 
         if (Anim.GetFloat("State_ID") != 2)
         {
-            float temp = Mathf.MoveTowards(Anim.GetFloat("State_ID"), 2, Time.smoothDeltaTime * speedOfChangeState);
-            Anim.SetFloat("State_ID", temp);
+            Anim.SetFloat("State_ID", Mathf.MoveTowards(Anim.GetFloat("State_ID"), 2, Time.smoothDeltaTime * speedOfChangeState));
         }
 
         if (canFire)
@@ -450,8 +444,7 @@ public class EnemyAI : MonoBehaviour
         {
             if (Anim.GetFloat("State_ID") != 4)
             {
-                float temp = Mathf.MoveTowards(Anim.GetFloat("State_ID"), 4, Time.smoothDeltaTime * speedOfChangeState);
-                Anim.SetFloat("State_ID", temp);
+                Anim.SetFloat("State_ID", Mathf.MoveTowards(Anim.GetFloat("State_ID"), 4, Time.smoothDeltaTime * speedOfChangeState));
 
             }
 

@@ -23,6 +23,6 @@ public class FadeInController : MonoBehaviour {
 		}
 
 		// Disabling lets a later re-enable replay the fade through OnEnable.
-		GetComponent<FadeInController> ().enabled = false;
+		enabled = false;
 	}
 }

@@ -18,7 +18,7 @@ public class OffMeshInfo : MonoBehaviour {
         endPoint = GetComponent<UnityEngine.AI.OffMeshLink>().endTransform;
         if (endPoint != null)
         {
-            destinationPoint = GetComponent<UnityEngine.AI.OffMeshLink>().endTransform;
+            destinationPoint = endPoint;
            
         }
     }

@@ -92,7 +92,6 @@ public class RocketEnemyAI : MonoBehaviour
             GameObject ragdoll = Instantiate(deadReplacement, transform.position, transform.rotation);
             deadBody = ragdoll.transform;
 
-            Collider[] cols = deadBody.GetComponentsInChildren<Collider>();
             Rigidbody[] rb = deadBody.GetComponentsInChildren<Rigidbody>();
             foreach (Rigidbody GO in rb)
             {

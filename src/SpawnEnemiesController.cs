@@ -36,8 +36,6 @@ public class SpawnEnemiesController : MonoBehaviour
 
     void Start()
     {
-        int currentLevel = Globals.currentLevelNumber - 1;
-
         UIController.Instance.UpdateEnemiesCounter(enemiesKilled, totalEnemies);
 
         // The helper includes max, so passing Length - 1 covers every spawn point index.

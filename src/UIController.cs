@@ -422,7 +422,7 @@ public class UIController : MonoBehaviour
                 row.GetComponent<Rankings>().name.text = EnemyNames[i];
                 row.GetComponent<Rankings>().kills.text = killCount[i].ToString();
                 row.GetComponent<Rankings>().reward.text = (killCount[i] *100).ToString();
-                row.GetComponent<Rankings>().flag.sprite = Flags[UnityEngine.Random.Range(0, Flags.Length)];
+                row.GetComponent<Rankings>().flag.sprite = Flags[Random.Range(0, Flags.Length)];
                 
             }
             rank++;
@@ -488,8 +488,7 @@ public class UIController : MonoBehaviour
         if (_rewardType == RewardType.DoubleReward && _result == RewardVideoResults.Completed)
         {
             int reward = PlayerPrefs.GetInt("Dollars", 0);
-            int ExtraReward = cash;
-            reward = reward + ExtraReward;
+            reward += cash;
             PlayerPrefs.SetInt("Dollars",reward);
 
             rewardCollected.text = (cash*2).ToString();
