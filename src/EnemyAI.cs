@@ -153,13 +153,13 @@ public class EnemyAI : MonoBehaviour
 
         if (randomizePoints)
         {
-            int temp = UnityEngine.Random.Range(0, CurrentWaypoints.Length);
-            while (temp == currentIndex && CurrentWaypoints.Length > 1)
+            int randomIndex = UnityEngine.Random.Range(0, CurrentWaypoints.Length);
+            while (randomIndex == currentIndex && CurrentWaypoints.Length > 1)
             {
-                temp = UnityEngine.Random.Range(0, CurrentWaypoints.Length);
+                randomIndex = UnityEngine.Random.Range(0, CurrentWaypoints.Length);
                 yield return null;
             }
-            nextPoint = temp;
+            nextPoint = randomIndex;
         }
         else
         {
@@ -460,7 +460,7 @@ public class EnemyAI : MonoBehaviour
     }
 
     #endregion
-    #region Cahnge Position
+    #region Change Position
 
     void CheckFiringTime()
     {

@@ -28,7 +28,7 @@ public class GameController : MonoBehaviour
     public bool testLevel = false;
 
     int currentWeapon;
-    int temp;
+    int lastWeapon;
     bool isShow = true;
     AudioSource audioSource;
     public GameObject healthPopup;
@@ -240,11 +240,12 @@ public class GameController : MonoBehaviour
                 break;
             }
         }
-        // If the forward search found nothing, currentWeapon still equals the last pick (temp), so
-        // the scan restarts from slot 0. With guns 0 and 1 owned and 1 selected, this picks 0.
+        // If the forward search found nothing, currentWeapon still equals the last pick
+        // (lastWeapon), so the scan restarts from slot 0. With guns 0 and 1 owned and 1 selected,
+        // this picks 0.
         if (currentWeapon > 0)
         {
-            if (temp == currentWeapon)
+            if (lastWeapon == currentWeapon)
             {
                 for (int i = 0; i <= currentWeapon; i++)
                 {
@@ -257,7 +258,7 @@ public class GameController : MonoBehaviour
                 }
             }
         }
-        temp = currentWeapon;
+        lastWeapon = currentWeapon;
     }
     
     /// <summary>

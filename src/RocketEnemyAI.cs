@@ -92,14 +92,14 @@ public class RocketEnemyAI : MonoBehaviour
             GameObject ragdoll = Instantiate(deadReplacement, transform.position, transform.rotation);
             deadBody = ragdoll.transform;
 
-            Rigidbody[] rb = deadBody.GetComponentsInChildren<Rigidbody>();
-            foreach (Rigidbody GO in rb)
+            Rigidbody[] bodies = deadBody.GetComponentsInChildren<Rigidbody>();
+            foreach (Rigidbody body in bodies)
             {
                 // Only the bone with this exact name gets the 10-unit impulse away from the
                 // player.
-                if (GO.transform.name == "mixamorig:Spine")
+                if (body.transform.name == "mixamorig:Spine")
                 {
-                    GO.AddForce((transform.position - playerTarget.position).normalized * 10f, ForceMode.Impulse);
+                    body.AddForce((transform.position - playerTarget.position).normalized * 10f, ForceMode.Impulse);
                 }
             }
             // The live enemy is hidden only when a ragdoll is set. Without deadReplacement it

@@ -50,16 +50,16 @@ public class SpawnEnemiesController : MonoBehaviour
     /// </summary>
     void GenerateRandomNumList(int max)
     {
-        List<int> temp = new List<int>();
+        List<int> numbers = new List<int>();
         for (int i = 0; i < max + 1; i++)
         {
-            temp.Add(i);
+            numbers.Add(i);
         }
-        while (temp.Count > 0)
+        while (numbers.Count > 0)
         {
-            int index = Random.Range(0, temp.Count);
-            int value = temp[index];
-            temp.RemoveAt(index);
+            int index = Random.Range(0, numbers.Count);
+            int value = numbers[index];
+            numbers.RemoveAt(index);
             RandNumList.Add(value);
         }
     }

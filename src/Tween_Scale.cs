@@ -20,8 +20,8 @@ public class Tween_Scale : MonoBehaviour
         {
             // PingPong returns 0 to (1 - MIN_SCALE), so the scale swings between MIN_SCALE and 1.
             // For example, .85 → 1 → .85.
-            float num = MIN_SCALE + Mathf.PingPong(Time.time * speed, 1f - MIN_SCALE);
-            transform.localScale = new Vector3(num, num, num);
+            float scale = MIN_SCALE + Mathf.PingPong(Time.time * speed, 1f - MIN_SCALE);
+            transform.localScale = new Vector3(scale, scale, scale);
         }
      
     }

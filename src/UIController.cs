@@ -435,17 +435,17 @@ public class UIController : MonoBehaviour
     /// </summary>
     private void GenerateRandomNumList(int max)
     {
-        List<int> array = new List<int>();
+        List<int> numbers = new List<int>();
         for(int i = 1; i < max + 1;i++)
         {
-            array.Add(i);
+            numbers.Add(i);
         }
-        while(array.Count > 0)
+        while(numbers.Count > 0)
         {
-            int index = Random.Range(0, array.Count);
-            int x = array[index];
-            array.RemoveAt(index);
-            RandNumList.Add(x);
+            int index = Random.Range(0, numbers.Count);
+            int value = numbers[index];
+            numbers.RemoveAt(index);
+            RandNumList.Add(value);
         }
     }
     public void ShowWeaponName(string text)
